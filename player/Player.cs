@@ -37,7 +37,7 @@ public static class Player
         }
     }
 
-    public static void Open()
+    static void Open()
     {
         SceneManager.scenes["menu"] = BuildMenu;
         SceneManager.scenes["main"] = BuildMain;

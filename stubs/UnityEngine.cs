@@ -100,12 +100,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        internal Component Copy()
-        {
-            var copy = (Component)MemberwiseClone();
-            copy.started = false;
-            return copy;
-        }
+        internal Component Copy() => (Component)MemberwiseClone();
     }
 
     public class MonoBehaviour : Component { }
