@@ -24,7 +24,7 @@ public class Map : MonoBehaviour
         if (PlayerPrefs.GetInt("load") == 1)
         {
             // A placeholder array of the default size is created so DeleteMap in
-            // CreateMapFromString has something to walk.
+            // StringFromFile has something to walk.
             TileMap = new GameObject[mapsize, mapsize];
             Debug.Log(PlayerPrefs.GetString("path"));
             StringFromFile(new string[] { PlayerPrefs.GetString("path") });
@@ -123,13 +123,13 @@ public class Map : MonoBehaviour
 
     void WriteMapToFile(string[] paths)
     {
+        // The dialog has closed, so clicks work again even when the file can't be written.
+        MyGlobalVariables.GameEnabled = true;
         string writetopath = paths[0];
         Debug.Log(paths[0]);
         StreamWriter sw = new StreamWriter(writetopath, false);
         sw.WriteLine(convertMapToString());
         sw.Close();
-
-        MyGlobalVariables.GameEnabled = true;
     }
 
     /// <summary>
@@ -168,6 +168,8 @@ public class Map : MonoBehaviour
 
     void StringFromFile(string[] paths)
     {
+        // The dialog has closed, so clicks work again even when the file can't be read.
+        MyGlobalVariables.GameEnabled = true;
         string readthispath = paths[0];
         Debug.Log(paths[0]);
         StreamReader sr = new StreamReader(readthispath, false);
@@ -186,18 +188,26 @@ public class Map : MonoBehaviour
         Filecontent = CleanedList.ToArray();
         Debug.Log(Filecontent.Length);
 
-        CreateMapFromString(Filecontent);
-
-        MyGlobalVariables.GameEnabled = true;
+        // The old tiles go only once the file's map is built, so a bad cell leaves the map as it was.
+        GameObject[,] OldMap = TileMap;
+        try
+        {
+            CreateMapFromString(Filecontent);
+        }
+        catch
+        {
+            DeleteMap(TileMap);
+            TileMap = OldMap;
+            throw;
+        }
+        DeleteMap(OldMap);
     }
 
     void CreateMapFromString(string[] MapString)
     {
-        DeleteMap();
         int length = MapString.Length;
         // The grid is always square, sized by the number of lines; a row with more cells than
         // lines would run past the array.
-        MyGlobalVariables.mapsize = length;
         transform.position = new Vector3(-length + 1, 0, 0);
         TileMap = new GameObject[length, length];
         for (int row = 0; row < length; row++)
@@ -217,7 +227,7 @@ public class Map : MonoBehaviour
                     }
                 }
                 Debug.Log(TempType);
-                // int.Parse throws on a cell with no digits, which leaves GameEnabled false.
+                // int.Parse throws on a cell with no digits, and StringFromFile keeps the old map.
                 int tempTypeint = int.Parse(TempType);
                 string TempData = "";
                 for (int i = 0; i < TempCol[1].Length; i++)
@@ -244,16 +254,17 @@ public class Map : MonoBehaviour
         }
         // Road data from the file is recomputed from the neighbours.
         TestRoad();
+        MyGlobalVariables.mapsize = length;
     }
 
-    void DeleteMap()
+    void DeleteMap(GameObject[,] Tiles)
     {
-        for (int row = 0; row < TileMap.GetLength(0); row++)
+        for (int row = 0; row < Tiles.GetLength(0); row++)
         {
-            for (int col = 0; col < TileMap.GetLength(1); col++)
+            for (int col = 0; col < Tiles.GetLength(1); col++)
             {
-                GameObject.Destroy(TileMap[row, col]);
-                TileMap[row, col] = null;
+                GameObject.Destroy(Tiles[row, col]);
+                Tiles[row, col] = null;
             }
         }
     }

@@ -93,6 +93,8 @@ public class JobTests
         Play("type 2", "click start", "click road", "press 0,0", "press 0,1", "click save", path);
         Assert.Equal("T: 0; D: 1,T: 0; D: 1\nT: 1; D: 0,T: 1; D: 0\n", File.ReadAllText(path));
         Assert.True(Find<global>("global").GameEnabled);
+        Play("type 2", "click start", "click save", Path.Combine(path, "map.txt"), "click road", "press 0,0");
+        Assert.Equal(0, Find<Tile>("0,0").TileType);
     }
 
     [Fact]
@@ -102,6 +104,10 @@ public class JobTests
         Assert.Equal("building0 road0\nroad1 road4\n" + Camera("0 0", "5"), Player.Screen());
         Assert.Equal(2, Find<global>("global").mapsize);
         Assert.Null(GameObject.Find("2,2"));
+        string bad = MapFile("00", "00");
+        File.AppendAllText(bad, "T: x; D: 0\n");
+        Play("type 2", "click start", "click road", "press 0,0", "click load", bad, "press 1,1");
+        Assert.Equal("road10 ground0\nground0 road10*\n" + Camera("0 0", "5"), Player.Screen());
     }
 
     [Fact]
