@@ -125,9 +125,8 @@ public class Map : MonoBehaviour
     {
         // The dialog has closed, so clicks work again even when the file can't be written.
         MyGlobalVariables.GameEnabled = true;
-        string writetopath = paths[0];
         Debug.Log(paths[0]);
-        StreamWriter sw = new StreamWriter(writetopath, false);
+        StreamWriter sw = new StreamWriter(paths[0], false);
         sw.WriteLine(convertMapToString());
         sw.Close();
     }
@@ -170,9 +169,8 @@ public class Map : MonoBehaviour
     {
         // The dialog has closed, so clicks work again even when the file can't be read.
         MyGlobalVariables.GameEnabled = true;
-        string readthispath = paths[0];
         Debug.Log(paths[0]);
-        StreamReader sr = new StreamReader(readthispath, false);
+        StreamReader sr = new StreamReader(paths[0], false);
         // Blank lines are dropped, so the trailing newline from WriteLine adds no row.
         string[] Filecontent = sr.ReadToEnd().Split('\n');
         sr.Close();
