@@ -9,7 +9,7 @@ public class SpriteGroup : MonoBehaviour
     /// <summary>
     /// Highest valid type index; getSprite accepts types 0 to 2.
     /// </summary>
-    private int NumberOfTypes = 2;
+    private int HighestType = 2;
     // Start is called before the first frame update
     void Start()
     {
@@ -53,7 +53,7 @@ public class SpriteGroup : MonoBehaviour
     /// </summary>
     public MySprite getSprite(int type, int data)
     {
-        if (type >= 0 && type <= NumberOfTypes)
+        if (type >= 0 && type <= HighestType)
         {
             int datanumber = -1;
             MySprite[] workingsprites = null;
