@@ -8,7 +8,7 @@ using Xunit;
 // The scenes and the engine's loop are static, as in the engine: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of ../shared/JOBS.md played from the start, on typed lines as a user gives them.</summary>
+/// <summary>Each job of the editor played from the start, on typed lines as a user gives them.</summary>
 public class JobTests
 {
     /// <summary>Runs the start on these lines (a dialog's path is one of them); its last scene stays open.</summary>
@@ -33,7 +33,7 @@ public class JobTests
     static string Camera(string at, string size) => "camera " + at + " size " + size + "\n";
 
     [Fact]
-    public void Job1_PickMapSize()
+    public void PickMapSize()
     {
         Play("type 12", "click +", "click +", "click -");
         Assert.Equal("size: 13\n", Player.Screen());
@@ -42,7 +42,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_NewMapIsCentredIsometricGround()
+    public void NewMapIsCentredIsometricGround()
     {
         Play("type 3", "click start");
         Assert.Equal("main", SceneManager.ActiveScene);
@@ -55,7 +55,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_LoadMapFromMenu()
+    public void LoadMapFromMenu()
     {
         Play("click load", MapFile("00", "12"));
         Assert.Equal("main", SceneManager.ActiveScene);
@@ -64,14 +64,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_ChooseWhatToPlace()
+    public void ChooseWhatToPlace()
     {
         Play("type 2", "click start", "click road", "press 0,0", "click building", "press 0,1", "click road", "press 1,1", "click ground", "press 1,1");
         Assert.Equal(new[] { 0, 2, 1 }, new[] { "0,0", "0,1", "1,1" }.Select(name => Find<Tile>(name).TileType));
     }
 
     [Fact]
-    public void Job5_PlaceTileRecomputesRoadsAndLiftsBuildings()
+    public void PlaceTileRecomputesRoadsAndLiftsBuildings()
     {
         Play("type 3", "click start", "click road", "press 1,1", "press 1,2", "click building", "press 0,0");
         Assert.Equal("building0* ground0 ground0\nground0 road1 road1\nground0 ground0 ground0\n" + Camera("0 0", "5"), Player.Screen());
@@ -80,14 +80,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_HoverHighlightsTheTileUnderTheMouse()
+    public void HoverHighlightsTheTileUnderTheMouse()
     {
         Play("type 2", "click start", "hover 0,0", "hover 0,1");
         Assert.Equal("ground0 ground0*\nground0 ground0\n" + Camera("0 0", "5"), Player.Screen());
     }
 
     [Fact]
-    public void Job7_SaveMap()
+    public void SaveMap()
     {
         string path = Path.GetTempFileName();
         Play("type 2", "click start", "click road", "press 0,0", "press 0,1", "click save", path);
@@ -98,7 +98,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_LoadMapInMainReplacesIt()
+    public void LoadMapInMainReplacesIt()
     {
         Play("type 3", "click start", "click load", MapFile("20", "00"));
         Assert.Equal("building0 road0\nroad1 road4\n" + Camera("0 0", "5"), Player.Screen());
@@ -111,21 +111,21 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_MoveCamera()
+    public void MoveCamera()
     {
         Play("type 8", "click start", "hold D 10", "hold Up 5");
         Assert.EndsWith(Camera("1 0.5", "5"), Player.Screen());
     }
 
     [Fact]
-    public void Job10_Zoom()
+    public void Zoom()
     {
         Play("type 2", "click start", "click zoomout", "click zoomout", "click zoomout", "click zoomin");
         Assert.Equal(5 * Math.Pow(2, 0.2), Find<UnityEngine.Camera>("Main Camera").orthographicSize, 4);
     }
 
     [Fact]
-    public void Job11_BackToMenuThenStartBuildsAFreshMap()
+    public void BackToMenuThenStartBuildsAFreshMap()
     {
         Play("click load", MapFile("00", "12"), "click menu");
         Assert.Equal(("menu", "size: 8\n"), (SceneManager.ActiveScene, Player.Screen()));
